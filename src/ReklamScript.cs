@@ -3,6 +3,7 @@ using GoogleMobileAds.Api;
 
 public class ReklamScript : MonoBehaviour {
 
+	public string AppID = "YOUR_ADMOB_APP_ID";
 	public string BannerID = "YOUR_BANNER_AD_UNIT_ID";
 	public string InterstitialID = "YOUR_INTERSTITIAL_AD_UNIT_ID";
 	public bool IsReklamBanner;
@@ -12,6 +13,7 @@ public class ReklamScript : MonoBehaviour {
 
 	void Awake ()
 	{
+		MobileAds.Initialize (AppID);
 	}
 	
 	void Start ()

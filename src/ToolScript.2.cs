@@ -1,12 +1,10 @@
 using UnityEngine;
 
-public class ToolScript : MonoBehaviour {
+public partial class ToolScript : MonoBehaviour {
 
-    [HideInInspector] public int ToolKat;
     private Animator ToolAnim;
     private ParticleSystem Part;
     public GameObject PartObj;
-    [HideInInspector] public int ToolTime;
 
     private AudioSource ToolSound;
 
@@ -31,6 +29,7 @@ public class ToolScript : MonoBehaviour {
     public void Hit()
     {
         ToolAnim.SetTrigger("Hit");
+        GetComponent<Animator>().SetTrigger("Close");
         Part.Play();
         if(GameManager.IsSound==true)
         {
@@ -40,6 +39,9 @@ public class ToolScript : MonoBehaviour {
 
     public void ThrowFlame()
     {
+        // Looping keeps emitting while held; turning it off lets the current cycle end, not a hard
+        // stop.
+        GetComponent<ParticleSystem>().loop = true; 
         Part.Play();
         if (GameManager.IsSound == true)
         {
@@ -49,6 +51,7 @@ public class ToolScript : MonoBehaviour {
 
     public void StopFlame()
     {
+        GetComponent<ParticleSystem>().loop = false;
 
         Part.Stop();
         if (GameManager.IsSound == true)

@@ -2,31 +2,14 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class ToolScript : MonoBehaviour {
+public partial class ToolScript : MonoBehaviour {
     public float ToolTime;
     public int ToolKat;
     public GameObject IronFract;
     public GameObject LiteralFract;
-    public void Hit()
-    {
-        GetComponent<Animator>().SetTrigger("Close");
-    }
-
     public void Break()
     {
         Instantiate(IronFract, IronFract.transform.position, Quaternion.identity);
-    }
-
-    public void ThrowFlame()
-    {
-        // Looping keeps emitting while held; turning it off lets the current cycle end, not a hard
-        // stop.
-        GetComponent<ParticleSystem>().loop = true; 
-    }
-
-    public void StopFlame()
-    {
-        GetComponent<ParticleSystem>().loop = false;
     }
 
     /// <summary>
