@@ -167,6 +167,7 @@ namespace UnityEngine
         {
             Engine.Broadcast("OnApplicationQuit");
             IsQuit = true;
+            Debug.Log("application quit");
         }
 
         public static void OpenURL(string url) => Debug.Log("open " + url);
