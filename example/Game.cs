@@ -81,6 +81,7 @@ public class Game
         gm.Players = players;
         gm.Tools = tools;
         gm.Part = tapEffect;
+        gm.objExpo = Make("Expo", prefabs);
         GameObject canvas = Make("Canvas", scene);
         gm.LoadingPanel = Make("Loading", canvas);
         gm.PanelSelect = Make("Select", canvas, false);
