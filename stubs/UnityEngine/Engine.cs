@@ -38,9 +38,13 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0)
         {
-            if (obj is GameObject g)
+            if (obj is GameObject g && t <= 0)
             {
-                Engine.After(t, null, g.Kill);
+                g.Kill();
+            }
+            else if (obj is GameObject later)
+            {
+                Engine.After(t, null, later.Kill);
             }
         }
     }
@@ -306,15 +310,7 @@ namespace UnityEngine
 
         internal static void Stop(IEnumerator routine) => timers.RemoveAll(t => t.Routine == routine);
 
-        internal static void After(float time, MonoBehaviour owner, Action call)
-        {
-            if (time <= 0 && owner == null)
-            {
-                call();
-                return;
-            }
-            timers.Add(new Timer { At = clock + time, Owner = owner, Call = call });
-        }
+        internal static void After(float time, MonoBehaviour owner, Action call) => timers.Add(new Timer { At = clock + time, Owner = owner, Call = call });
 
         /// <summary>
         /// Copies a tree with its components' public fields; references into the tree point to the
