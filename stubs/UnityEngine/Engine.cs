@@ -38,13 +38,17 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0)
         {
-            if (obj is GameObject g && t <= 0)
+            if (obj is not GameObject g)
+            {
+                return;
+            }
+            if (t <= 0)
             {
                 g.Kill();
             }
-            else if (obj is GameObject later)
+            else
             {
-                Engine.After(t, null, later.Kill);
+                Engine.After(t, null, g.Kill);
             }
         }
     }
