@@ -48,7 +48,7 @@ namespace UnityEngine
             }
             else
             {
-                Engine.After(t, null, g.Kill);
+                Engine.After(t, null, null, g.Kill);
             }
         }
     }
@@ -159,9 +159,15 @@ namespace UnityEngine
 
         public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
 
+        public void StartCoroutine(string methodName) => Engine.Send(this, methodName);
+
         public void StopCoroutine(IEnumerator routine) => Engine.Stop(routine);
 
-        public void Invoke(string methodName, float time) => Engine.After(time, this, () => Engine.Send(this, methodName));
+        public void StopCoroutine(string methodName) => Engine.Cancel(this, methodName);
+
+        public void Invoke(string methodName, float time) => Engine.After(time, this, methodName, () => Engine.Send(this, methodName));
+
+        public void CancelInvoke(string methodName) => Engine.Cancel(this, methodName);
     }
 
     public class WaitForSeconds
@@ -188,6 +194,7 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public IEnumerator Routine;
             public Action Call;
+            public string Name;
         }
 
         /// <summary>
@@ -240,7 +247,7 @@ namespace UnityEngine
                 }
                 if (t.Routine != null)
                 {
-                    Resume(t.Owner, t.Routine);
+                    Resume(t.Owner, t.Routine, t.Name);
                 }
                 else
                 {
@@ -283,7 +290,7 @@ namespace UnityEngine
             object[] args = m?.GetParameters().Length == 1 ? new[] { value } : null;
             if (m?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null) is IEnumerator routine)
             {
-                Resume(b, routine);
+                Resume(b, routine, name);
             }
         }
 
@@ -304,17 +311,22 @@ namespace UnityEngine
             }
         }
 
-        internal static void Resume(MonoBehaviour owner, IEnumerator routine)
+        internal static void Resume(MonoBehaviour owner, IEnumerator routine, string name = null)
         {
             if (routine.MoveNext())
             {
-                timers.Add(new Timer { At = clock + ((routine.Current as WaitForSeconds)?.seconds ?? 0), Owner = owner, Routine = routine });
+                timers.Add(new Timer { At = clock + ((routine.Current as WaitForSeconds)?.seconds ?? 0), Owner = owner, Routine = routine, Name = name });
             }
         }
 
         internal static void Stop(IEnumerator routine) => timers.RemoveAll(t => t.Routine == routine);
 
-        internal static void After(float time, MonoBehaviour owner, Action call) => timers.Add(new Timer { At = clock + time, Owner = owner, Call = call });
+        internal static void After(float time, MonoBehaviour owner, string name, Action call) => timers.Add(new Timer { At = clock + time, Owner = owner, Call = call, Name = name });
+
+        /// <summary>
+        /// Drops the owner's invokes and coroutines that were started by this method name.
+        /// </summary>
+        internal static void Cancel(MonoBehaviour owner, string name) => timers.RemoveAll(t => t.Owner == owner && t.Name == name);
 
         /// <summary>
         /// Copies a tree with its components' public fields; references into the tree point to the
