@@ -263,8 +263,7 @@ public class GameManager : MonoBehaviour {
         float xx = STtool.GetComponent<ToolScript>().ToolTime; //tool time
         WatchRoolTime = xx; //spec time
         IsTool = true;
-        // Both this Invoke and the watch countdown in Update can call CloseTool; the second call
-        // destroys an already destroyed object and starts the cooldown again.
+        // Update's watch countdown usually closes the tool first; CloseTool cancels this Invoke.
         Invoke("CloseTool", xx);
         PanelTools.SetActive(false);
         btnToolMain.SetActive(false);
@@ -272,6 +271,7 @@ public class GameManager : MonoBehaviour {
 
     public void CloseTool()
     {
+        CancelInvoke("CloseTool");
         IsTool = false;
         if (IsFlame)
         {

@@ -114,9 +114,12 @@ public class JobTests
         Assert.Contains("Tool1 trigger Hit", hit);
         Assert.Contains("particles Sparks", hit);
         Assert.Contains("sound Tool1", hit);
-        Assert.Contains("sand glass", g.Run("wait 5"));
+        string closed = g.Run("wait 5");
+        Assert.Contains("sand glass", closed);
         Assert.True(GameManager.STtool == null);
-        Assert.Contains("tools button", g.Run("wait 10"));
+        string cooled = g.Run("wait 10");
+        Assert.Contains("tools button", cooled);
+        Assert.Equal(2, (closed + cooled).Split("trigger Roll").Length - 1);
     }
 
     [Fact]
