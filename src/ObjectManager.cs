@@ -154,7 +154,7 @@ public class ObjectManager : MonoBehaviour {
                 {
                     IsFlameStart = true;
                     GameManager.STtool.GetComponent<ToolScript>().ThrowFlame();
-                    StartCoroutine(_Flame());
+                    StartCoroutine("_Flame");
                     ClickAnim.SetBool("Burn", true);
                 }
                 else
@@ -195,9 +195,7 @@ public class ObjectManager : MonoBehaviour {
         {
             IsFlameStart = false;
             GameManager.STtool.GetComponent<ToolScript>().StopFlame();
-            // StopCoroutine with a new enumerator does not stop the running one; the loop ends
-            // through IsFlameStart instead.
-            StopCoroutine(_Flame());
+            StopCoroutine("_Flame");
             ClickAnim.SetBool("Burn", false);
         }
     }
@@ -211,7 +209,7 @@ public class ObjectManager : MonoBehaviour {
         GameManager.ClickSay++;
         if (IsFlameStart && GameManager.IsPlayer)
         {
-            StartCoroutine(_Flame());
+            StartCoroutine("_Flame");
         }
         else
         {
