@@ -18,8 +18,8 @@ public class FractureScript : MonoBehaviour {
             // Shrinks by 0.5 per second, so a unit-scale fragment vanishes in about 2 seconds; it
             // can go slightly negative on the last frame.
             transform.localScale = new Vector2(transform.localScale.x - Time.deltaTime * 0.5f, transform.localScale.y - Time.deltaTime * 0.5f);
-            // Alpha depends on this frame's delta time and does not build up over time.
-            Sp.color = new Color(1, 1, 1, 1 - Time.deltaTime * 5f);
+            // Fades at the same 0.5 per second as it shrinks.
+            Sp.color = new Color(1, 1, 1, Sp.color.a - Time.deltaTime * 0.5f);
         }
 	}
 
