@@ -24,7 +24,7 @@ public class ReklamScript : MonoBehaviour {
 		{
             interstitial = new InterstitialAd(InterstitialID);
             interstitial.OnAdLoaded += Interstitial_OnAdLoaded;
-            interstitial.OnAdClosed += İnterstitial_OnAdClosed;
+            interstitial.OnAdClosed += Interstitial_OnAdClosed;
         }
 		ReklamYukleBanner ();
 		ReklamYukleInterstitial ();
@@ -68,7 +68,7 @@ public class ReklamScript : MonoBehaviour {
 		}
 	}
     //////Intersstitial Yeniden Yukle eventHandler;
-    private void İnterstitial_OnAdClosed(object sender, System.EventArgs e)
+    private void Interstitial_OnAdClosed(object sender, System.EventArgs e)
     {
         // Closing an ad preloads the next one.
         ReklamYukleInterstitial();
