@@ -151,7 +151,7 @@ public class GameManager : MonoBehaviour {
             if (WatchRoolTime2 > 1)
             {
                 WatchTop.transform.localScale = new Vector3(1, 1 / WatchRoolTime2, 1);
-                WatchBottom.transform.localScale = new Vector3(1, 0 + 1 - 1 / WatchRoolTime2, 1);
+                WatchBottom.transform.localScale = new Vector3(1, 1 - 1 / WatchRoolTime2, 1);
             }
         }
     }
