@@ -260,11 +260,11 @@ public class GameManager : MonoBehaviour {
         {
             IsFlame = true;
         }
-        float xx = STtool.GetComponent<ToolScript>().ToolTime; //tool time
-        WatchRoolTime = xx; //spec time
+        float toolTime = STtool.GetComponent<ToolScript>().ToolTime;
+        WatchRoolTime = toolTime;
         IsTool = true;
         // Update's watch countdown usually closes the tool first; CloseTool cancels this Invoke.
-        Invoke("CloseTool", xx);
+        Invoke("CloseTool", toolTime);
         PanelTools.SetActive(false);
         btnToolMain.SetActive(false);
     }

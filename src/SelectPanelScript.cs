@@ -117,7 +117,6 @@ public class SelectPanelScript : MonoBehaviour {
                     }
                     float maxClickRate;
                     float ratio;
-                    float y;
                     // Cracks[6] is the full-bar value, so every character's Cracks needs at least
                     // seven entries.
                     maxClickRate = objGameManager.GetComponent<GameManager>().Players[i].GetComponent<ObjectManager>().Cracks[6];
@@ -126,10 +125,9 @@ public class SelectPanelScript : MonoBehaviour {
                     // For example, ClickS 50 over 200 gives 0.25: a quarter-width bar tinted (1,
                     // 0.75, 0.75). A full bar turns pure red.
                     ratio = ClickS / maxClickRate;
-                    y = ratio;
 
-                    PlayerButtons[i].GetComponent<PlayerButtonScript>().ImagePlayerLevel.transform.localScale = new Vector2(y, 1);
-                    PlayerButtons[i].GetComponent<PlayerButtonScript>().ImagePlayerLevel.GetComponent<Image>().color = new Color(1, 1 - y, 1 - y);
+                    PlayerButtons[i].GetComponent<PlayerButtonScript>().ImagePlayerLevel.transform.localScale = new Vector2(ratio, 1);
+                    PlayerButtons[i].GetComponent<PlayerButtonScript>().ImagePlayerLevel.GetComponent<Image>().color = new Color(1, 1 - ratio, 1 - ratio);
 
 
                 }
